@@ -127,9 +127,9 @@ namespace MediaAnalyst
 			// The splash blocks the UI thread for three seconds before any other setup runs.
 			DoSplash();
 
-			// sAppPath is the executable's folder without a trailing backslash; the skin paths
-			// below append @"\skin" to it.
-			string sPath = Application.ExecutablePath; int j = sPath.LastIndexOf("\\"); sAppPath = sPath.Remove(j);
+			// sAppPath is the executable's folder without a trailing separator; the skin paths
+			// below append @"/skin" to it.
+			string sPath = Application.ExecutablePath; int j = sPath.LastIndexOf(Path.DirectorySeparatorChar); sAppPath = sPath.Remove(j);
 			RegistryKey keyHKCU = Registry.CurrentUser;
 			string sKey = "SOFTWARE\\" + sCompany + "\\" + sProduct;
 			RegistryKey keyOpen = keyHKCU.OpenSubKey(sKey);
@@ -279,14 +279,14 @@ namespace MediaAnalyst
 		/// </summary>
 		void SkinComponents()
 		{
-			DirectoryInfo diSkin = new DirectoryInfo(sAppPath + @"\skin");
+			DirectoryInfo diSkin = new DirectoryInfo(sAppPath + @"/skin");
 			if (diSkin.Exists)
 			{
-				this.BackgroundImage = Image.FromFile(sAppPath + @"\skin\BackgroundImage.png");
+				this.BackgroundImage = Image.FromFile(sAppPath + @"/skin/BackgroundImage.png");
 
-				CloseBtn.Image = Image.FromFile(sAppPath + @"\skin\CloseBtnN.png");
-				MinimizeBtn.Image = Image.FromFile(sAppPath + @"\skin\MinimizeBtnN.png");
-				MenuBtn.Image = Image.FromFile(sAppPath + @"\skin\MenuBtnN.png");
+				CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnN.png");
+				MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnN.png");
+				MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnN.png");
 
 				bSkinMode=true;
 		}	}
@@ -338,12 +338,12 @@ namespace MediaAnalyst
 
 		void Close_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"\skin\CloseBtnH.png"); }
+			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnH.png"); }
 			else { CloseBtn.Image = MediaAnalyst.Properties.Resources.BtnCloseH; }
 		}
 		void Close_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"\skin\CloseBtnN.png"); }
+			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnN.png"); }
 			else { CloseBtn.Image = MediaAnalyst.Properties.Resources.BtnCloseN; }
 		}
 
@@ -378,12 +378,12 @@ namespace MediaAnalyst
 		}
 		void MinimizeBtn_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"\skin\MinimizeBtnH.png"); }
+			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnH.png"); }
 			else { MinimizeBtn.Image = MediaAnalyst.Properties.Resources.BtnMinH; }
 		}
 		void MinimizeBtn_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"\skin\MinimizeBtnN.png"); }
+			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnN.png"); }
 			else { MinimizeBtn.Image = MediaAnalyst.Properties.Resources.BtnMinN; }
 		}
 
@@ -446,12 +446,12 @@ namespace MediaAnalyst
 
 		void MenuBtn_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"\skin\MenuBtnH.png"); }
+			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnH.png"); }
 			else { MenuBtn.Image = MediaAnalyst.Properties.Resources.BtnMenuH; }
 		}
 		void MenuBtn_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"\skin\MenuBtnN.png"); }
+			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnN.png"); }
 			else { MenuBtn.Image = MediaAnalyst.Properties.Resources.BtnMenuN; }
 		}
 
@@ -631,7 +631,7 @@ namespace MediaAnalyst
 			ChangeBtn.Enabled = false;
 
 			LibMediaReveal.IMediaReveal iiMedia = iiMediaReveal;
-			int iIndex = sInputFile.LastIndexOf("\\"); string sShortFile = sInputFile.Remove(0, iIndex + 1);
+			int iIndex = sInputFile.LastIndexOf(Path.DirectorySeparatorChar); string sShortFile = sInputFile.Remove(0, iIndex + 1);
 			// Later lookups reach nodes by key ("file", "general", "comment", "Video…", "Audio…"),
 			// so these keys must match the keys given to Add.
 			FileTree.Nodes.Add("file", sShortFile); FileTree.Nodes["file"].ImageIndex = 0; FileTree.Nodes["file"].SelectedImageIndex = 0;
