@@ -461,7 +461,7 @@ namespace MediaAnalyst
 		/// </summary>
 		void MenuBtn_MouseDown(object sender, MouseEventArgs e)
 		{
-			menuLoc = new Point(this.Location.X + e.X, this.Location.Y + e.Y);
+			menuLoc = MenuBtn.PointToScreen(e.Location);
 		}
 		void MenuBtn_Click(object sender, EventArgs e)
 		{
