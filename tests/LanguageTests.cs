@@ -14,7 +14,7 @@ namespace MediaAnalyst.Tests
 				Assert.True(Harness.Get<ToolStripMenuItem>(form, "germanToolStripMenuItem").Checked);
 				Assert.False(Harness.Get<ToolStripMenuItem>(form, "englishToolStripMenuItem").Checked);
 				Assert.Equal("Datei abspielen", Harness.Get<ToolStripMenuItem>(form, "playFileToolStripMenuItem").Text);
-				Assert.Equal("Eine Mediendatei öffnen oder unten in die Liste ziehen", Harness.Get<Label>(form, "OpenLabel").Text);
+				Assert.Equal("Mediendatei öffnen oder in die Liste ziehen", Harness.Get<Label>(form, "OpenLabel").Text);
 				Harness.Set(form, "sInputFile", Path.Combine(Harness.Data, "sample.mp3"));
 				Harness.Call(form, "AnalyzeFile");
 				Assert.Contains("Dateiinformationen", Harness.Nodes(form));
