@@ -164,7 +164,7 @@ namespace LibMediaReveal
 			fixed (UInt32* pHandler = &fccHandler) { iHandler = *pHandler; }
 			fixed (UInt32* pCompression = &fccCompression) { iCompression = *pCompression; }
 			VideoStream v = lVideo.Find(x => x.lHandlerPos > 0);
-			if (eFormat != EMR_FILE_FORMAT.EMR_FILE_FORMAT_AVI || v == null) { throw new InvalidOperationException("The open file has no AVI video stream."); }
+			if (v == null) { throw new InvalidOperationException("The open file has no AVI video stream."); }
 			using (FileStream fs = new FileStream(sFile, FileMode.Open, FileAccess.Write))
 			{
 				fs.Position = v.lHandlerPos; fs.Write(BitConverter.GetBytes(iHandler), 0, 4);
