@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -78,12 +77,7 @@ namespace MediaAnalyst.Tests
 		[Fact]
 		public void PlayFileHandsTheFileToTheShell()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "mediaanalyst-play");
-			Directory.CreateDirectory(dir);
-			string script = Path.Combine(dir, "play.sh"), marker = Path.Combine(dir, "played");
-			File.Delete(marker);
-			File.WriteAllText(script, "#!/bin/sh\ntouch '" + marker + "'\n");
-			Process.Start("chmod", "+x " + script).WaitForExit();
+			string marker, script = Harness.MarkerScript("play", out marker);
 			using (FormMediaAnalyst form = Harness.NewForm())
 			{
 				// Without a file yet, the failure is ignored.

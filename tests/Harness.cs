@@ -71,6 +71,19 @@ namespace MediaAnalyst.Tests
 			return closed;
 		}
 
+		/// <summary>An executable script that creates the marker file (not there yet) when it runs.</summary>
+		public static string MarkerScript(string name, out string marker)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "mediaanalyst-" + name);
+			Directory.CreateDirectory(dir);
+			string script = Path.Combine(dir, name + ".sh");
+			marker = Path.Combine(dir, "ran");
+			File.Delete(marker);
+			File.WriteAllText(script, "#!/bin/sh\ntouch '" + marker + "'\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+			return script;
+		}
+
 		/// <summary>Every node's text, depth first.</summary>
 		public static List<string> Nodes(FormMediaAnalyst form)
 		{

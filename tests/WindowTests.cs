@@ -93,12 +93,7 @@ namespace MediaAnalyst.Tests
 				Assert.True(Harness.Pump(() => banner.Image != first && banner.Image != null));
 
 				// A link that is not an absolute http or https link is not opened.
-				string dir = Path.Combine(Path.GetTempPath(), "mediaanalyst-shop");
-				Directory.CreateDirectory(dir);
-				string script = Path.Combine(dir, "shop.sh"), marker = Path.Combine(dir, "opened");
-				File.Delete(marker);
-				File.WriteAllText(script, "#!/bin/sh\ntouch '" + marker + "'\n");
-				System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+				string marker, script = Harness.MarkerScript("shop", out marker);
 				service.sEMBannerShopLink = script;
 				Harness.Call(form, "BannerBox_Click", null, null);
 				Assert.False(Harness.Pump(() => File.Exists(marker), 1000));
