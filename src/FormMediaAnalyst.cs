@@ -275,7 +275,7 @@ namespace MediaAnalyst
 		/// <summary>
 		/// Skin mode applies only when a "skin" folder sits next to the executable. From then on,
 		/// the hover handlers load their images from that folder, so every named PNG must exist
-		/// there.
+		/// there; each disposes the image that it replaces.
 		/// </summary>
 		void SkinComponents()
 		{
@@ -338,12 +338,12 @@ namespace MediaAnalyst
 
 		void Close_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnH.png"); }
+			if (bSkinMode) { Image imgOld = CloseBtn.Image; CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnH.png"); imgOld.Dispose(); }
 			else { CloseBtn.Image = MediaAnalyst.Properties.Resources.BtnCloseH; }
 		}
 		void Close_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnN.png"); }
+			if (bSkinMode) { Image imgOld = CloseBtn.Image; CloseBtn.Image = Image.FromFile(sAppPath + @"/skin/CloseBtnN.png"); imgOld.Dispose(); }
 			else { CloseBtn.Image = MediaAnalyst.Properties.Resources.BtnCloseN; }
 		}
 
@@ -378,20 +378,20 @@ namespace MediaAnalyst
 		}
 		void MinimizeBtn_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnH.png"); }
+			if (bSkinMode) { Image imgOld = MinimizeBtn.Image; MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnH.png"); imgOld.Dispose(); }
 			else { MinimizeBtn.Image = MediaAnalyst.Properties.Resources.BtnMinH; }
 		}
 		void MinimizeBtn_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnN.png"); }
+			if (bSkinMode) { Image imgOld = MinimizeBtn.Image; MinimizeBtn.Image = Image.FromFile(sAppPath + @"/skin/MinimizeBtnN.png"); imgOld.Dispose(); }
 			else { MinimizeBtn.Image = MediaAnalyst.Properties.Resources.BtnMinN; }
 		}
 
 		/// <summary>
 		/// Each FourCC text is turned into its little-endian 32-bit value. The four characters are
 		/// taken in reverse order, and each is written as two hex digits. For example, "XVID" gives
-		/// "44495658", which is 0x44495658. Both combo texts need at least four characters, or the
-		/// indexing throws.
+		/// "44495658", which is 0x44495658. A shorter text is padded with zero characters, so an
+		/// empty combo gives 0, which leaves that code in the file as it is.
 		/// </summary>
 		void ChangeBtn_Click(object sender, EventArgs e)
 		{
@@ -400,8 +400,8 @@ namespace MediaAnalyst
 			UInt32 fccOld = 0;
 			UInt32 fccNew = 0;
 
-			string sOldFourCC = FormatCombo.Text;
-			string sNewFourCC = CodecCombo.Text;
+			string sOldFourCC = FormatCombo.Text.PadRight(4, '\0');
+			string sNewFourCC = CodecCombo.Text.PadRight(4, '\0');
 
 			string sOld = "";
 			sOld += Convert.ToString(sOldFourCC[3], 16).ToUpper();
@@ -419,7 +419,7 @@ namespace MediaAnalyst
 
 			if (fccNew != 0 || fccOld != 0)
 			{
-				iiAVIFile.SetFourCC(0,0,out fccNew,out fccOld);
+				iiAVIFile.SetFourCC(0,0,ref fccNew,ref fccOld);
 			}
 		}
 		void ChangeBtn_MouseIn(object sender, EventArgs e)
@@ -446,12 +446,12 @@ namespace MediaAnalyst
 
 		void MenuBtn_MouseIn(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnH.png"); }
+			if (bSkinMode) { Image imgOld = MenuBtn.Image; MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnH.png"); imgOld.Dispose(); }
 			else { MenuBtn.Image = MediaAnalyst.Properties.Resources.BtnMenuH; }
 		}
 		void MenuBtn_MouseOut(object sender, EventArgs e)
 		{
-			if (bSkinMode) { MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnN.png"); }
+			if (bSkinMode) { Image imgOld = MenuBtn.Image; MenuBtn.Image = Image.FromFile(sAppPath + @"/skin/MenuBtnN.png"); imgOld.Dispose(); }
 			else { MenuBtn.Image = MediaAnalyst.Properties.Resources.BtnMenuN; }
 		}
 
@@ -548,13 +548,13 @@ namespace MediaAnalyst
 		}
 
 		/// <summary>
-		/// This runs on a worker thread. The old banner image is disposed here, and the new one is
-		/// assigned in RunWorkerCompleted on the UI thread. Each failure is swallowed so the banner
-		/// cycle cannot bring down the form.
+		/// This runs on a worker thread. The old banner image is taken off the box and disposed on
+		/// the UI thread, so no paint uses it, and the new one is assigned in RunWorkerCompleted.
+		/// Each failure is swallowed so the banner cycle cannot bring down the form.
 		/// </summary>
 		void BackWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
-			try { BannerBox.Image.Dispose(); }
+			try { BannerBox.Invoke((MethodInvoker)delegate { Image imgOld = BannerBox.Image; BannerBox.Image = null; imgOld.Dispose(); }); }
 			catch { }
 			try { Banner.GetBannerInformation(); }
 			catch { }
@@ -889,7 +889,7 @@ namespace MediaAnalyst
 				LibMediaReveal.EMR_TAG_NAME eTagName = 0;
 				try { sCommentText = iiComment.GetComment(iCommentIndex - 1, out sCommentTag, out eTagName); }
 				catch { }
-				if (sCommentText.Length > 0)
+				if (!String.IsNullOrEmpty(sCommentText))
 				{ FileTree.Nodes["file"].Nodes["general"].Nodes["comment"].Nodes.Add(sCommentTag + ": " + sCommentText); };
 			}
 

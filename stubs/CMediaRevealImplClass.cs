@@ -157,21 +157,16 @@ namespace LibMediaReveal
 			return Encoding.ASCII.GetString(BitConverter.GetBytes(iFourCC)).TrimEnd('\0', ' ');
 		}
 
-		public unsafe void SetFourCC(UInt32 dwStream, UInt32 dwFlags, out UInt32 fccHandler, out UInt32 fccCompression)
+		public void SetFourCC(UInt32 dwStream, UInt32 dwFlags, ref UInt32 fccHandler, ref UInt32 fccCompression)
 		{
-			// The caller hands the new values in, as a native engine reads them through its pointers.
-			UInt32 iHandler, iCompression;
-			fixed (UInt32* pHandler = &fccHandler) { iHandler = *pHandler; }
-			fixed (UInt32* pCompression = &fccCompression) { iCompression = *pCompression; }
+			// A code of 0 leaves that field as it is.
 			VideoStream v = lVideo.Find(x => x.lHandlerPos > 0);
 			if (v == null) { throw new InvalidOperationException("The open file has no AVI video stream."); }
 			using (FileStream fs = new FileStream(sFile, FileMode.Open, FileAccess.Write))
 			{
-				fs.Position = v.lHandlerPos; fs.Write(BitConverter.GetBytes(iHandler), 0, 4);
-				fs.Position = v.lCompressionPos; fs.Write(BitConverter.GetBytes(iCompression), 0, 4);
+				if (fccHandler != 0) { fs.Position = v.lHandlerPos; fs.Write(BitConverter.GetBytes(fccHandler), 0, 4); v.sHandler = FourCC(fccHandler); }
+				if (fccCompression != 0) { fs.Position = v.lCompressionPos; fs.Write(BitConverter.GetBytes(fccCompression), 0, 4); v.sDecoder = FourCC(fccCompression); }
 			}
-			v.sHandler = FourCC(iHandler); v.sDecoder = FourCC(iCompression);
-			fccHandler = iHandler; fccCompression = iCompression;
 		}
 
 		public void GetFormatType(out EMR_FILE_FORMAT eFormatType) { eFormatType = eFormat; }

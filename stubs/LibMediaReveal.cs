@@ -113,6 +113,6 @@ namespace LibMediaReveal
 	[Guid("17D15EC9-EFCC-48DB-A3E0-552E7AC125D7")]
 	public interface IMediaRevealAVIFile
 	{
-		void SetFourCC(UInt32 dwStream, UInt32 dwFlags, out UInt32 fccHandler, out UInt32 fccCompression);
+		void SetFourCC(UInt32 dwStream, UInt32 dwFlags, ref UInt32 fccHandler, ref UInt32 fccCompression);
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -52,6 +53,22 @@ namespace MediaAnalyst.Tests
 			{
 				Analyze(form, file);
 				Assert.Equal(new[] { "notmedia.mp3", "The file could not be read" }, Harness.Nodes(form));
+
+				// A comment that the engine fails to read is left out; the rest is still shown.
+				Harness.Set(form, "iiMediaReveal", new EngineFailingOnTheFirstComment());
+				Analyze(form, Path.Combine(Harness.Data, "sample.mp3"));
+				Assert.DoesNotContain("Title: Test Tone", Harness.Nodes(form));
+				Assert.Contains("Artist: Sample Artist", Harness.Nodes(form));
+				Assert.Contains("Sample rate: 8000 Hz", Harness.Nodes(form));
+			}
+		}
+
+		class EngineFailingOnTheFirstComment : LibMediaReveal.CMediaRevealImplClass, LibMediaReveal.IMediaRevealComment
+		{
+			public new string GetComment(uint iIndex, out string sTagName, out LibMediaReveal.EMR_TAG_NAME eTagName)
+			{
+				if (iIndex == 0) { throw new COMException("The tag could not be read.", unchecked((int)0x80004005)); }
+				return base.GetComment(iIndex, out sTagName, out eTagName);
 			}
 		}
 

@@ -19,6 +19,13 @@ namespace MediaAnalyst.Tests
 				Harness.Set(form, "sInputFile", copy);
 				Harness.Call(form, "AnalyzeFile");
 				Harness.Get<ComboBox>(form, "CodecCombo").Text = "DIVX";
+				// A combo with nothing selected leaves its FourCC in the file.
+				Harness.Get<ComboBox>(form, "FormatCombo").SelectedIndex = -1;
+				Assert.Single(Harness.CloseDialogs(() => Harness.Call(form, "ChangeBtn_Click", null, null), form));
+				Harness.Call(form, "AnalyzeFile");
+				Assert.Contains("Codec FourCC: DIVX", Harness.Nodes(form));
+				Assert.Contains("Format FourCC: XVID", Harness.Nodes(form));
+
 				Harness.Get<ComboBox>(form, "FormatCombo").Text = "DX50";
 				Assert.Single(Harness.CloseDialogs(() => Harness.Call(form, "ChangeBtn_Click", null, null), form));
 

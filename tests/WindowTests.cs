@@ -90,6 +90,9 @@ namespace MediaAnalyst.Tests
 				Assert.False(Harness.Get<BackgroundWorker>(form, "BackWorker").IsBusy);
 				Harness.Call(form, "BannerTimer_Tick", null, null);
 				Assert.False(Harness.Get<Timer>(form, "BannerTimer").Enabled);
+				// While the worker fetches, the box never holds a disposed image.
+				System.Threading.Thread.Sleep(500);
+				Assert.Equal(396, banner.Image.Width);
 				Assert.True(Harness.Pump(() => banner.Image != first && banner.Image != null));
 
 				// A link that is not an absolute http or https link is not opened.
