@@ -262,8 +262,8 @@ namespace LibMediaReveal
 				{
 					TagLib.Riff.WaveFormatEx w = (TagLib.Riff.WaveFormatEx)c;
 					sName = "0x" + w.FormatTag.ToString("X4"); iBitrate = w.AverageBytesPerSecond * 8;
-					// MPEG audio below 32 kHz is MPEG-2's low sample rate extension.
 					if (w.FormatTag == 0x0001) { eFormat = EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_LPCM; eMode = EMR_BITRATE_CONTROL_MODE.EMR_BitrateControlMode_CBR; }
+					// MPEG audio below 32 kHz is MPEG-2's low sample rate extension.
 					if (w.FormatTag == 0x0050 || w.FormatTag == 0x0055) { eFormat = iSampleRate >= 32000 ? EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_1 : EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_2; }
 					if (w.FormatTag == 0x2000) { eFormat = EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_AC3; }
 					if (w.FormatTag == 0x2001) { eFormat = EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_DTS; }

@@ -45,7 +45,7 @@ namespace MediaAnalyst.Tests
 		}
 
 		[Fact]
-		public void AFileThatIsNotMediaShowsTheErrorNode()
+		public void AFileThatIsNotMediaShowsTheErrorNodeAndAnUnreadableCommentIsLeftOut()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "notmedia.mp3");
 			File.WriteAllText(file, "This is text, not MPEG audio.");
