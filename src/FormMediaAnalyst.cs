@@ -16,7 +16,7 @@ namespace MediaAnalyst
 {
 	public class FormMediaAnalyst : Form
 	{
-		private int iTimmerTicks = 0;
+		private int iTimerTicks = 0;
 		private EMUpdateClass.CEMUpdate EmUpdate;
 		private EMBannerClass.CEMBanner Banner;
 		private LibMediaReveal.IMediaReveal iiMediaReveal;
@@ -563,7 +563,7 @@ namespace MediaAnalyst
 		{
 			try { BannerBox.Image = Image.FromFile(Banner.sEMBannerImage); } catch { }
 			// A duration of 0 or less leaves the timer off, so the banner stays as it is.
-			try { if (Banner.iEMBannerDuration > 0) { iTimmerTicks = 0; BannerTimer.Start(); } } catch { }
+			try { if (Banner.iEMBannerDuration > 0) { iTimerTicks = 0; BannerTimer.Start(); } } catch { }
 		}
 
 		/// <summary>
@@ -573,8 +573,8 @@ namespace MediaAnalyst
 		/// </summary>
 		void BannerTimer_Tick(object sender, EventArgs e)
 		{
-			iTimmerTicks++;
-			if (iTimmerTicks >= Banner.iEMBannerDuration)
+			iTimerTicks++;
+			if (iTimerTicks >= Banner.iEMBannerDuration)
 			{
 				BannerTimer.Stop();
 				ShowBanner();
@@ -871,7 +871,7 @@ namespace MediaAnalyst
 			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DESCRIPTION") + ": " + sDrmFormat); };
 
 			LibMediaReveal.IMediaRevealComment iiComment;
-			iiMedia.GetCommnet(out iiComment);
+			iiMedia.GetComment(out iiComment);
 			UInt32 iCommentCount = 0;
 			try { iiComment.GetCommentsCount(out iCommentCount); }
 			catch { }
@@ -920,7 +920,7 @@ namespace MediaAnalyst
 				int iWidth = 0;
 				int iHeight = 0;
 				try { iiMediaStreamsInfo.GetNumberOfVideoStreams(out iVideoStreamCount); } catch { }
-				try { iiMediaVideoStreamDescription.GetFarmeSize(out iWidth, out iHeight); }
+				try { iiMediaVideoStreamDescription.GetFrameSize(out iWidth, out iHeight); }
 				catch { }
 				if (iWidth > 0 && iHeight > 0)
 					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_DIMENSION") + ": " + iWidth + "x" + iHeight); };
@@ -1057,8 +1057,8 @@ namespace MediaAnalyst
 				if (iVideoParW > 0 && iVideoParH > 0)
 					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_PIXELRATIO") + ": " + iVideoParW + ":" + iVideoParH); };
 
-				UInt32 iVideoCompure = 0;
-				try { iiMediaVideoStreamDescription.GetDecoderCompabilityFlags(out iVideoCompure); }
+				UInt32 iVideoCompatibilityFlags = 0;
+				try { iiMediaVideoStreamDescription.GetDecoderCompatibilityFlags(out iVideoCompatibilityFlags); }
 				catch { }
 			}
 

@@ -175,7 +175,7 @@ namespace LibMediaReveal
 		public void GetAverageBitrate(out UInt32 iBitrate) { iBitrate = iDuration > 0 ? (UInt32)(iSize * 80000000UL / (UInt64)iDuration) : 0; }
 		public void GetDRMStatus(out EMR_DRM_STATUS eStatus) { eStatus = eDRMStatus; }
 		public void GetShortDescription(out string sShortDescription) { sShortDescription = sDescription; }
-		public void GetCommnet(out IMediaRevealComment iComment) { iComment = this; }
+		public void GetComment(out IMediaRevealComment iComment) { iComment = this; }
 		public void GetNumberOfTitles(out UInt32 iCount) { iCount = 1; }
 		public void GetTitleStreamsInfo(UInt32 iTitle, out IMediaRevealStreamsInfo iStreamsInfo) { iStreamsInfo = this; }
 
@@ -217,7 +217,7 @@ namespace LibMediaReveal
 				if (c is TagLib.Mpeg.VideoHeader) { dFramerate = ((TagLib.Mpeg.VideoHeader)c).VideoFrameRate; }
 			}
 
-			public void GetFarmeSize(out int iFrameWidth, out int iFrameHeight) { iFrameWidth = iWidth; iFrameHeight = iHeight; }
+			public void GetFrameSize(out int iFrameWidth, out int iFrameHeight) { iFrameWidth = iWidth; iFrameHeight = iHeight; }
 			public void GetFramerate(out double dRate) { dRate = dFramerate; }
 			public void GetBitrate(out UInt32 iBitrate) { iBitrate = 0; }
 			public void GetBitrateControlMode(out EMR_BITRATE_CONTROL_MODE eMode) { eMode = 0; }
@@ -236,7 +236,7 @@ namespace LibMediaReveal
 				iX = a > 0 ? (UInt32)(iWidth / a) : 0; iY = a > 0 ? (UInt32)(iHeight / a) : 0;
 			}
 			public void GetPixelAspectRatio(out UInt32 iX, out UInt32 iY) { iX = 0; iY = 0; }
-			public void GetDecoderCompabilityFlags(out UInt32 iFlags) { iFlags = 0; }
+			public void GetDecoderCompatibilityFlags(out UInt32 iFlags) { iFlags = 0; }
 		}
 
 		class AudioStream : IMediaRevealAudioStreamDescription

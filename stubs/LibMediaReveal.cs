@@ -53,7 +53,7 @@ namespace LibMediaReveal
 		void GetAverageBitrate(out UInt32 iBitrate);
 		void GetDRMStatus(out EMR_DRM_STATUS eStatus);
 		void GetShortDescription(out string sDescription);
-		void GetCommnet(out IMediaRevealComment iComment);
+		void GetComment(out IMediaRevealComment iComment);
 		void GetNumberOfTitles(out UInt32 iCount);
 		void GetTitleStreamsInfo(UInt32 iTitle, out IMediaRevealStreamsInfo iStreamsInfo);
 	}
@@ -79,7 +79,7 @@ namespace LibMediaReveal
 	[Guid("30CA9387-123A-4F50-ACBF-DE179F439044")]
 	public interface IMediaRevealVideoStreamDescription
 	{
-		void GetFarmeSize(out int iWidth, out int iHeight);
+		void GetFrameSize(out int iWidth, out int iHeight);
 		void GetFramerate(out double dFramerate);
 		void GetBitrate(out UInt32 iBitrate);
 		void GetBitrateControlMode(out EMR_BITRATE_CONTROL_MODE eMode);
@@ -93,7 +93,7 @@ namespace LibMediaReveal
 		void GetMpegProfile(out UInt32 iProfile);
 		void GetPictureAspectRatio(out UInt32 iX, out UInt32 iY);
 		void GetPixelAspectRatio(out UInt32 iX, out UInt32 iY);
-		void GetDecoderCompabilityFlags(out UInt32 iFlags);
+		void GetDecoderCompatibilityFlags(out UInt32 iFlags);
 	}
 
 	[Guid("C1759B49-C118-495F-A72D-79AA5661207A")]
