@@ -397,29 +397,29 @@ namespace MediaAnalyst
 		{
 			MessageBox.Show(resources.GetString("TXT_FOURCC_WARNING"));
 			LibMediaReveal.IMediaRevealAVIFile iiAVIFile = (IMediaRevealAVIFile)iiMediaReveal;
-			UInt32 fccOld = 0;
-			UInt32 fccNew = 0;
+			UInt32 fccFormat = 0;
+			UInt32 fccCodec = 0;
 
-			string sOldFourCC = FormatCombo.Text.PadRight(4, '\0');
-			string sNewFourCC = CodecCombo.Text.PadRight(4, '\0');
+			string sFormatFourCC = FormatCombo.Text.PadRight(4, '\0');
+			string sCodecFourCC = CodecCombo.Text.PadRight(4, '\0');
 
-			string sOld = "";
-			sOld += Convert.ToString(sOldFourCC[3], 16).ToUpper();
-			sOld += Convert.ToString(sOldFourCC[2], 16).ToUpper();
-			sOld += Convert.ToString(sOldFourCC[1], 16).ToUpper();
-			sOld += Convert.ToString(sOldFourCC[0], 16).ToUpper();
-			fccOld = Convert.ToUInt32(sOld, 16);
+			string sFormatHex = "";
+			sFormatHex += Convert.ToString(sFormatFourCC[3], 16).ToUpper();
+			sFormatHex += Convert.ToString(sFormatFourCC[2], 16).ToUpper();
+			sFormatHex += Convert.ToString(sFormatFourCC[1], 16).ToUpper();
+			sFormatHex += Convert.ToString(sFormatFourCC[0], 16).ToUpper();
+			fccFormat = Convert.ToUInt32(sFormatHex, 16);
 
-			string sNew = "";
-			sNew += Convert.ToString(sNewFourCC[3], 16).ToUpper();
-			sNew += Convert.ToString(sNewFourCC[2], 16).ToUpper();
-			sNew += Convert.ToString(sNewFourCC[1], 16).ToUpper();
-			sNew += Convert.ToString(sNewFourCC[0], 16).ToUpper();
-			fccNew = Convert.ToUInt32(sNew, 16);
+			string sCodecHex = "";
+			sCodecHex += Convert.ToString(sCodecFourCC[3], 16).ToUpper();
+			sCodecHex += Convert.ToString(sCodecFourCC[2], 16).ToUpper();
+			sCodecHex += Convert.ToString(sCodecFourCC[1], 16).ToUpper();
+			sCodecHex += Convert.ToString(sCodecFourCC[0], 16).ToUpper();
+			fccCodec = Convert.ToUInt32(sCodecHex, 16);
 
-			if (fccNew != 0 || fccOld != 0)
+			if (fccCodec != 0 || fccFormat != 0)
 			{
-				iiAVIFile.SetFourCC(0,0,ref fccNew,ref fccOld);
+				iiAVIFile.SetFourCC(0,0,ref fccCodec,ref fccFormat);
 			}
 		}
 		void ChangeBtn_MouseIn(object sender, EventArgs e)
@@ -589,9 +589,9 @@ namespace MediaAnalyst
 			Uri shopUri;
 			if (!Uri.TryCreate(Banner.sEMBannerShopLink, UriKind.Absolute, out shopUri)) { return; }
 			if (shopUri.Scheme != Uri.UriSchemeHttp && shopUri.Scheme != Uri.UriSchemeHttps) { return; }
-			Process Play = new Process();
-			Play.StartInfo.FileName = shopUri.AbsoluteUri;
-			try { Play.Start(); } catch { }
+			Process Shop = new Process();
+			Shop.StartInfo.FileName = shopUri.AbsoluteUri;
+			try { Shop.Start(); } catch { }
 		}
 
 		void BackUpdate_DoWork(object sender, DoWorkEventArgs e)
@@ -865,10 +865,10 @@ namespace MediaAnalyst
 			if (eDRMFormat >= 0)
 			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DRM") + ": " + sDRMFormat); };
 
-			string sDrmFormat = null;
-			try { iiMedia.GetShortDescription(out sDrmFormat); } catch { }
-			if (sDrmFormat != null)
-			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DESCRIPTION") + ": " + sDrmFormat); };
+			string sShortDescription = null;
+			try { iiMedia.GetShortDescription(out sShortDescription); } catch { }
+			if (sShortDescription != null)
+			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DESCRIPTION") + ": " + sShortDescription); };
 
 			LibMediaReveal.IMediaRevealComment iiComment;
 			iiMedia.GetComment(out iiComment);
@@ -989,22 +989,22 @@ namespace MediaAnalyst
 						 CodecCombo.SelectedIndex = CodecCombo.FindString(sVideoHandlerFourCC); 
 				}	};
 
-				string sVideoCodecDesc = "";
-				try { iiMediaVideoStreamDescription.GetDecoderFourCCDescription(out sVideoCodecDesc); }
+				string sVideoDecoderDesc = "";
+				try { iiMediaVideoStreamDescription.GetDecoderFourCCDescription(out sVideoDecoderDesc); }
 				catch { }
-				if (sVideoCodecDesc.Length > 0)
-					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_DECODERDESCRIPTION") + ": " + sVideoCodecDesc); };
+				if (sVideoDecoderDesc.Length > 0)
+					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_DECODERDESCRIPTION") + ": " + sVideoDecoderDesc); };
 
-				string sVideoCodecFourCC = "";
-				try { iiMediaVideoStreamDescription.GetDecoderFourCCName(out sVideoCodecFourCC); }
+				string sVideoDecoderFourCC = "";
+				try { iiMediaVideoStreamDescription.GetDecoderFourCCName(out sVideoDecoderFourCC); }
 				catch { }
 				// Same rule as the codec combo above. Either combo alone is enough to enable
 				// ChangeBtn.
-				if (sVideoCodecFourCC.Length > 0)
+				if (sVideoDecoderFourCC.Length > 0)
 				{
-					FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_FORMATFOURCC") + ": " + sVideoCodecFourCC);
+					FileTree.Nodes["file"].Nodes["general"].Nodes["Video" + sVideoStreamIndex].Nodes.Add(resources.GetString("TXT_MR_FORMATFOURCC") + ": " + sVideoDecoderFourCC);
 					FormatCombo.Items.Clear();
-					if (sFourCCs.Contains(sVideoCodecFourCC.ToUpper()) && eFileFormat == LibMediaReveal.EMR_FILE_FORMAT.EMR_FILE_FORMAT_AVI)
+					if (sFourCCs.Contains(sVideoDecoderFourCC.ToUpper()) && eFileFormat == LibMediaReveal.EMR_FILE_FORMAT.EMR_FILE_FORMAT_AVI)
 					{ 
 						FormatLabel.Show(); FormatCombo.Show(); ChangeBtn.Enabled = true;
 						 FormatCombo.Items.Add("HDX4"); 
@@ -1018,7 +1018,7 @@ namespace MediaAnalyst
 						 FormatCombo.Items.Add("MP41");
 						 FormatCombo.Items.Add("MP4V");
 						 FormatCombo.Items.Add("MP4S");
-						 FormatCombo.SelectedIndex = FormatCombo.FindString(sVideoCodecFourCC);
+						 FormatCombo.SelectedIndex = FormatCombo.FindString(sVideoDecoderFourCC);
 				}	};
 
 				UInt32 iVideoInterlaced = 0;
@@ -1077,29 +1077,29 @@ namespace MediaAnalyst
 
 				LibMediaReveal.IMediaRevealAudioStreamDescription iiMediaAudioStreamDescription;
 				iiMediaStreamsInfo.GetAudioStreamsInfo(iAudioStreamIndex - 1, out iiMediaAudioStreamDescription);
-				// If GetAudioFormat throws, dFormat keeps this preset. Unless the preset equals
+				// If GetAudioFormat throws, eAudioFormat keeps this preset. Unless the preset equals
 				// one of the listed values, sFormat stays empty and no format node is added.
-				LibMediaReveal.EMR_DVD_AUDIO_FORMAT dFormat = (LibMediaReveal.EMR_DVD_AUDIO_FORMAT)9;
-				try { iiMediaAudioStreamDescription.GetAudioFormat(out dFormat); }
+				LibMediaReveal.EMR_DVD_AUDIO_FORMAT eAudioFormat = (LibMediaReveal.EMR_DVD_AUDIO_FORMAT)9;
+				try { iiMediaAudioStreamDescription.GetAudioFormat(out eAudioFormat); }
 				catch { }
 				string sFormat = "";
-				if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_AC3)
+				if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_AC3)
 					{ sFormat = "AC3"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_1)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_1)
 					{ sFormat = "MPEG-1"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_1_DRC)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_1_DRC)
 					{ sFormat = "MPEG-1 DRC"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_2)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_2)
 					{ sFormat = "MPEG-2"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_2_DRC)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_MPEG_2_DRC)
 					{ sFormat = "MPEG-2 DRC"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_LPCM)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_LPCM)
 					{ sFormat = "LPCM"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_DTS)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_DTS)
 					{ sFormat = "DTS"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_SDDS)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_SDDS)
 					{ sFormat = "SDDS"; }
-				else if (dFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_UNKNOWN)
+				else if (eAudioFormat == LibMediaReveal.EMR_DVD_AUDIO_FORMAT.EMR_DVD_AUDIO_FORMAT_UNKNOWN)
 					{ sFormat = resources.GetString("TXT_MR_UNKNOWN"); };
 				if (sFormat.Length > 0)
 					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Audio" + sAudioStreamIndex].Nodes.Add(resources.GetString("TXT_MR_FORMAT") + ": " + sFormat); };
@@ -1129,13 +1129,13 @@ namespace MediaAnalyst
 				// raw bitrate is 0.
 				UInt32 iAudioBitrateInKBit = iAudioBitrate / 1000;
 
-				LibMediaReveal.EMR_BITRATE_CONTROL_MODE iAudioBitrateMode = 0;
-				try { iiMediaAudioStreamDescription.GetBitrateControlMode(out iAudioBitrateMode); }
+				LibMediaReveal.EMR_BITRATE_CONTROL_MODE eAudioBitrateMode = 0;
+				try { iiMediaAudioStreamDescription.GetBitrateControlMode(out eAudioBitrateMode); }
 				catch { }
 				string sAudioBitrateMode="";
-				if (iAudioBitrateMode==LibMediaReveal.EMR_BITRATE_CONTROL_MODE.EMR_BitrateControlMode_CBR)
+				if (eAudioBitrateMode==LibMediaReveal.EMR_BITRATE_CONTROL_MODE.EMR_BitrateControlMode_CBR)
 					{ sAudioBitrateMode = " CBR"; }
-				else if (iAudioBitrateMode==LibMediaReveal.EMR_BITRATE_CONTROL_MODE.EMR_BitrateControlMode_VBR)
+				else if (eAudioBitrateMode==LibMediaReveal.EMR_BITRATE_CONTROL_MODE.EMR_BitrateControlMode_VBR)
 					{ sAudioBitrateMode = " VBR"; };
 				if (iAudioBitrate > 0)
 					{ FileTree.Nodes["file"].Nodes["general"].Nodes["Audio" + sAudioStreamIndex].Nodes.Add(resources.GetString("TXT_MR_BITRATE") + ": " + iAudioBitrateInKBit + " kBit/s" + sAudioBitrateMode); };
