@@ -163,7 +163,7 @@ namespace MediaAnalyst
 			Bitmap bmp = new Bitmap(this.BackgroundImage); bmp.MakeTransparent(bmp.GetPixel(0, 0)); this.BackgroundImage = bmp;
 			// The filter string has the form "description|pattern". Both halves are the same list,
 			// for example "(*.asf;*.avi)|*.asf;*.avi".
-			string sOpenFilter = "(" + sFileFilter + ")|" + sFileFilter; OpenFileDlg.Filter = sOpenFilter; 
+			OpenFileDlg.Filter = "(" + sFileFilter + ")|" + sFileFilter;
 
 			// The FourCC controls stay hidden and disabled until AnalyzeFile finds an AVI whose
 			// FourCC is in sFourCCs.
@@ -312,16 +312,14 @@ namespace MediaAnalyst
 		{
 			if (de.Data.GetDataPresent(DataFormats.FileDrop))
 			{
-				if (de.Data.GetDataPresent(DataFormats.FileDrop))
+				string[] Files = (string[])de.Data.GetData(DataFormats.FileDrop);
+				string sFile = Files[0];
+				int iPoint = sFile.LastIndexOf(".");
+				sFile = sFile.Remove(0, iPoint+1);
+				if (sFileFilter.Contains(sFile.ToLower()))
 				{
-					string[] Files = (string[])de.Data.GetData(DataFormats.FileDrop);
-					string sFile = Files[0];
-					int iPoint = sFile.LastIndexOf(".");
-					sFile = sFile.Remove(0, iPoint+1);
-					if (sFileFilter.Contains(sFile.ToLower()))
-					{
-						de.Effect = DragDropEffects.Copy;
-		}	}	}	}
+					de.Effect = DragDropEffects.Copy;
+		}	}	}
 
 		/// <summary>
 		/// Clears the saved file so that a normal next start does not reopen it; only a language
@@ -516,9 +514,8 @@ namespace MediaAnalyst
 		{
 			RegistryKey keyHKCU = Registry.CurrentUser;
 			string sKey = "SOFTWARE\\" + sCompany + "\\" + sProduct;
-			RegistryKey keyOpen = keyHKCU.OpenSubKey(sKey);
 			int iLCID = 1033;
-			keyOpen = keyHKCU.CreateSubKey(sKey);
+			RegistryKey keyOpen = keyHKCU.CreateSubKey(sKey);
 			keyOpen.SetValue("LCID", iLCID.ToString());
 
 			englishToolStripMenuItem.Checked = true;
@@ -531,9 +528,8 @@ namespace MediaAnalyst
 		{
 			RegistryKey keyHKCU = Registry.CurrentUser;
 			string sKey = "SOFTWARE\\" + sCompany + "\\" + sProduct;
-			RegistryKey keyOpen = keyHKCU.OpenSubKey(sKey);
 			int iLCID = 1031;
-			keyOpen = keyHKCU.CreateSubKey(sKey);
+			RegistryKey keyOpen = keyHKCU.CreateSubKey(sKey);
 			keyOpen.SetValue("LCID", iLCID.ToString());
 
 			englishToolStripMenuItem.Checked = false;
@@ -597,7 +593,7 @@ namespace MediaAnalyst
 		void BackUpdate_DoWork(object sender, DoWorkEventArgs e)
 		{
 			// The result is not used here; RunWorkerCompleted reads bNewVersionFound instead.
-			if (EmUpdate.UpdateCheck()) { }
+			EmUpdate.UpdateCheck();
 		}
 
 		void BackUpdate_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -630,7 +626,6 @@ namespace MediaAnalyst
 			CodecLabel.Hide(); CodecCombo.Hide(); FormatLabel.Hide(); FormatCombo.Hide();
 			ChangeBtn.Enabled = false;
 
-			LibMediaReveal.IMediaReveal iiMedia = iiMediaReveal;
 			int iIndex = sInputFile.LastIndexOf(Path.DirectorySeparatorChar); string sShortFile = sInputFile.Remove(0, iIndex + 1);
 			// Later lookups reach nodes by key ("file", "general", "comment", "Video…", "Audio…"),
 			// so these keys must match the keys given to Add.
@@ -639,7 +634,7 @@ namespace MediaAnalyst
             try
             {
                 // If Open fails, only an error node is shown and analysis stops.
-                iiMedia.Open(sInputFile, 0, 0);
+                iiMediaReveal.Open(sInputFile, 0, 0);
                 FileTree.Nodes["file"].Nodes.Add("general", resources.GetString("TXT_MR_FILEINFO"));
                 FileTree.Nodes["file"].Nodes["general"].ImageIndex = 1; FileTree.Nodes["file"].Nodes["general"].SelectedImageIndex = 1;
             }
@@ -652,7 +647,7 @@ namespace MediaAnalyst
 
 
             LibMediaReveal.EMR_FILE_FORMAT eFileFormat = LibMediaReveal.EMR_FILE_FORMAT.EMR_FILE_FORMAT_UNKNOWN;
-			try { iiMedia.GetFormatType(out eFileFormat); } catch { }
+			try { iiMediaReveal.GetFormatType(out eFileFormat); } catch { }
 
 			string sFileFormat = "";
 			if (eFileFormat == LibMediaReveal.EMR_FILE_FORMAT.EMR_FILE_FORMAT_UNKNOWN)
@@ -799,7 +794,7 @@ namespace MediaAnalyst
 				{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_FILEFORMAT") + ": " + sFileFormat); };
             
 			UInt64 iFileSize = 0;
-			try { iiMedia.GetSize(out iFileSize); } catch { }
+			try { iiMediaReveal.GetSize(out iFileSize); } catch { }
 			// Bytes to MiB. For example, 5,242,880 bytes shows as "5.00 MB".
 			double dFileSizeInMB = (double)iFileSize / 1024.0f / 1024.0f;
 			string sFileSizeInMB = string.Format("{0:F2}", dFileSizeInMB);
@@ -807,7 +802,7 @@ namespace MediaAnalyst
 			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_SIZE") + ": " + sFileSizeInMB + " MB"); };
 
 			Int64 iDuration = 0;
-			try { iiMedia.GetDuration(out iDuration); } catch { }
+			try { iiMediaReveal.GetDuration(out iDuration); } catch { }
 			// The duration arrives in 100 ns units, 10,000,000 per second. For example,
 			// 372,300,000,000 gives 37,230 s, shown as "10 : 20 : 30". Files shorter than one
 			// second add no node.
@@ -826,7 +821,7 @@ namespace MediaAnalyst
 
 
 			UInt32 iBitrate = 0;
-			try { iiMedia.GetAverageBitrate(out iBitrate); } catch { }
+			try { iiMediaReveal.GetAverageBitrate(out iBitrate); } catch { }
 			// Integer division by 1024 truncates, so an overall bitrate below 1024 becomes 0 and
 			// adds no node.
 			iBitrate = iBitrate / 1024;
@@ -834,7 +829,7 @@ namespace MediaAnalyst
 				{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_BITRATE") + ": " + iBitrate + " kBit/s"); };
 
 			LibMediaReveal.EMR_DRM_STATUS eDRMFormat = LibMediaReveal.EMR_DRM_STATUS.EMR_DRM_STATUS_NONE;
-			try { iiMedia.GetDRMStatus(out eDRMFormat); } catch { }
+			try { iiMediaReveal.GetDRMStatus(out eDRMFormat); } catch { }
 			string sDRMFormat = "";
 			if (eDRMFormat == LibMediaReveal.EMR_DRM_STATUS.EMR_DRM_STATUS_NONE)
 			{ sDRMFormat = resources.GetString("TXT_MR_NO"); }
@@ -866,12 +861,12 @@ namespace MediaAnalyst
 			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DRM") + ": " + sDRMFormat); };
 
 			string sShortDescription = null;
-			try { iiMedia.GetShortDescription(out sShortDescription); } catch { }
+			try { iiMediaReveal.GetShortDescription(out sShortDescription); } catch { }
 			if (sShortDescription != null)
 			{ FileTree.Nodes["file"].Nodes["general"].Nodes.Add(resources.GetString("TXT_MR_DESCRIPTION") + ": " + sShortDescription); };
 
 			LibMediaReveal.IMediaRevealComment iiComment;
-			iiMedia.GetComment(out iiComment);
+			iiMediaReveal.GetComment(out iiComment);
 			UInt32 iCommentCount = 0;
 			try { iiComment.GetCommentsCount(out iCommentCount); }
 			catch { }
@@ -895,9 +890,9 @@ namespace MediaAnalyst
 
 
 			UInt32 iTitleCount = 0;
-			iiMedia.GetNumberOfTitles(out iTitleCount);
+			iiMediaReveal.GetNumberOfTitles(out iTitleCount);
 			LibMediaReveal.IMediaRevealStreamsInfo iiMediaStreamsInfo;
-			iiMedia.GetTitleStreamsInfo(0, out iiMediaStreamsInfo);
+			iiMediaReveal.GetTitleStreamsInfo(0, out iiMediaStreamsInfo);
 
 			UInt32 iVideoStreamCount = 0;
 			try { iiMediaStreamsInfo.GetNumberOfVideoStreams(out iVideoStreamCount); }
