@@ -914,7 +914,6 @@ namespace MediaAnalyst
 				iiMediaStreamsInfo.GetVideoStreamInfo(iVideoStreamIndex - 1, out iiMediaVideoStreamDescription);
 				int iWidth = 0;
 				int iHeight = 0;
-				try { iiMediaStreamsInfo.GetNumberOfVideoStreams(out iVideoStreamCount); } catch { }
 				try { iiMediaVideoStreamDescription.GetFrameSize(out iWidth, out iHeight); }
 				catch { }
 				if (iWidth > 0 && iHeight > 0)
